@@ -1,0 +1,8 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Component with no members of its own.
+/// </summary>
+public class KranPairScr : MonoBehaviour {
+}
