@@ -541,7 +541,7 @@ public static class AudioController
     /// <summary>
     /// A null argument stops the shared music source.
     /// </summary>
-    public static void StopMusic(AudioSource music)
+    public static void StopMusic(AudioSource music = null)
     {
         if (music == null)
         {

@@ -20,8 +20,8 @@ public class BalloonCenter : MonoBehaviour
     {
         if (Center && _rigidbody)
         {
-            // centerOfMass expects a local offset, but this assigns Center's world position.
-            _rigidbody.centerOfMass = Center.position;
+            // centerOfMass is a local offset, so Center's world position is turned into one.
+            _rigidbody.centerOfMass = _rigidbody.transform.InverseTransformPoint(Center.position);
         }
     }
 

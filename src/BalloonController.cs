@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine.UI;
-using GD;
+using static GD;
 using System;
 
 /// <summary>
@@ -96,9 +96,8 @@ public class BalloonController : MonoBehaviour
     }
     private void PoofEffect(Vector3 pos)
     {
-        // The upper bound leaves out the last system as a starting point, but the search below can
-        // still reach it.
-        int index = UnityEngine.Random.Range(0, PoofParticles.Length - 1);
+        // An int Range leaves out its upper bound, so any system can be the starting point.
+        int index = UnityEngine.Random.Range(0, PoofParticles.Length);
         int it = 0;
         // Walks forward to a system that is not playing; after a full lap with none free it stops
         // the current one and reuses it.
@@ -284,7 +283,7 @@ public class BalloonController : MonoBehaviour
         // Burst balloons start at about y = -7 and normal respawns at about -10, each then shifted
         // down by up to 2 or up by up to 1.
         Vector3 pos = Vector3.down * (init ? 7f : 10f);
-        pos.x = UnityEngine.Random.Range(GetScreen.left, GetScreen.right);
+        pos.x = UnityEngine.Random.Range(PNGetScreen.left, PNGetScreen.right);
         pos.y -= UnityEngine.Random.Range(-1f, 2f);
         pos.z = -1;
         BalloonsPool[index].transform.DORotate(Vector3.zero, 0);

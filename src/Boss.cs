@@ -52,7 +52,7 @@ public class Boss : MonoBehaviour {
 		if (!dead) {
 			BossAnim.SetTrigger ("Run");
 			// Runs to 3 units inside the right screen edge over 2 s.
-			transform.DOMoveX (GetScreen.right - 3, 2f, false).OnComplete (delegate {
+			transform.DOMoveX (PNGetScreen.right - 3, 2f, false).OnComplete (delegate {
 			});
 		}
 	}

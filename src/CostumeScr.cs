@@ -1,5 +1,5 @@
 using UnityEngine;
-using GD;
+using static GD;
 public class CostumeScr : MonoBehaviour
 {
     public delegate void CallBack(Powers type);

@@ -26,6 +26,10 @@ public class KranScript : MonoBehaviour{
         }
 	}
 
+	void Start(){
+		Open();
+	}
+
 	public Transform GetFarShootPos(){
 		return Kran;
 	}
@@ -46,7 +50,7 @@ public class KranScript : MonoBehaviour{
 	/// The object is removed once it is 2 units past the left screen edge.
 	/// </summary>
 	void FixedUpdate() {
-        if (transform.position.x < GetScreen.left - 2.0f)
+        if (transform.position.x < PNGetScreen.left - 2.0f)
         {
             Destroy(this.gameObject);
         }

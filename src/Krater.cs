@@ -11,6 +11,12 @@ public class Krater : MonoBehaviour {
         Coll = GetComponent<Collider2D>();
     }
 
+    public void Appear(Transform meteor, float groundY)
+    {
+        transform.parent = meteor.parent;
+        transform.position = new Vector3(meteor.position.x, groundY, transform.position.z);
+    }
+
     public void Explode()
     {
         float anim_time = 0.2f;

@@ -20,6 +20,10 @@ public class LukScript : MonoBehaviour {
         }
     }
 
+    void Start() {
+        Open();
+    }
+
     public void Close() {
         // Close disables the collider entirely, while Open only switches it off trigger mode.
         Collider.enabled = false;
@@ -33,7 +37,7 @@ public class LukScript : MonoBehaviour {
     /// The object is removed once it is 2 units past the left screen edge.
     /// </summary>
     void FixedUpdate() {
-        if (transform.position.x < GetScreen.left - 2.0f) {
+        if (transform.position.x < PNGetScreen.left - 2.0f) {
             Destroy(this.gameObject);
         }
     }

@@ -8,6 +8,14 @@ public class MessageReciver : MonoBehaviour {
     public SpriteRenderer Message;
     public Transform Cloud;
 
+    private void OnEnable() {
+        IntroController.StartMessage += ReciveMessage;
+    }
+
+    private void OnDisable() {
+        IntroController.StartMessage -= ReciveMessage;
+    }
+
     private void ReciveMessage() {
         Back.color = Color.white;
         // Six 0.5s yoyo loops make three blinks over 3s, ending visible. Only then does the cloud

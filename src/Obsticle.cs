@@ -43,7 +43,7 @@ public class Obsticle : MonoBehaviour {
     {
         // Removed once it is two world units past the left screen edge, so it leaves the view
         // before it is destroyed.
-        if (transform.position.x < GetScreen.left - 2)
+        if (transform.position.x < PNGetScreen.left - 2)
         {
             Destroy(gameObject);
         }

@@ -165,8 +165,8 @@ public class PNButton : MonoBehaviour
 		bool poss = false;
 		if (pos.x > gameObject.transform.position.x - gameObject.GetComponent<Collider2D>().bounds.size.x / 2 )
 		if (pos.x < gameObject.transform.position.x + gameObject.GetComponent<Collider2D>().bounds.size.x / 2 ) 
-		if (pos.x > gameObject.transform.position.x - gameObject.GetComponent<Collider2D>().bounds.size.x / 2 ) 
-		if (pos.x < gameObject.transform.position.x + gameObject.GetComponent<Collider2D>().bounds.size.x / 2 ) 
+		if (pos.y > gameObject.transform.position.y - gameObject.GetComponent<Collider2D>().bounds.size.y / 2 ) 
+		if (pos.y < gameObject.transform.position.y + gameObject.GetComponent<Collider2D>().bounds.size.y / 2 ) 
 			poss = true;
 		return poss;
 

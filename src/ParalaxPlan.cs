@@ -48,8 +48,8 @@ public class ParalaxPlan : MonoBehaviour {
 		BackgroundGroup.position = new Vector3 (CamPos.x + Offset.x, CamPos.y + Offset.y, BackgroundGroup.position.z);
         if (Decor)
         {
-            // Overlap is changed again after SpriteShift was computed, so decorated layers use one
-            // gap inside SpriteShift and another when laying out.
+            // Overlap is changed again after SpriteShift was computed, so the panel step is
+            // SpriteShift + Overlap, both when laying out and when a panel wraps.
             Overlap = 8;
         }
 		for (int i = 0; i < BacksT.Length; i++)
@@ -87,7 +87,7 @@ public class ParalaxPlan : MonoBehaviour {
                 tmpV3 = BacksT[ActiveBackground].localPosition;
                 // Moves the panel one full cycle to the right, behind the last one;
                 // ActiveBackground then points to the next leftmost panel.
-                tmpV3.x += SpriteShift * BacksT.Length;
+                tmpV3.x += (SpriteShift + Overlap) * BacksT.Length;
                 BacksT[ActiveBackground].localPosition = tmpV3;
                 BacksSR[ActiveBackground].sprite = Sprites[ActiveSprite];
                 SpawnDecoration();

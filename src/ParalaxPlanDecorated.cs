@@ -108,8 +108,8 @@ public class ParalaxPlanDecorated : ParalaxPlan {
                                             if (_data.Pos == i)
                                             {
                                                 // A fixed prefab is only chosen when the roll beats
-                                                // DecFixedChance; otherwise the slot keeps a null
-                                                // prefab.
+                                                // DecFixedChance; otherwise the slot gets a
+                                                // weighted pick from DecPrefab.
                                                 if (Random.value > DecFixedChance)
                                                 {
                                                     if (_data.Prefab.Length > 0)
@@ -122,6 +122,8 @@ public class ParalaxPlanDecorated : ParalaxPlan {
                                     }
                                 }
                             }
+                            if (_tmpGO == null)
+                                _tmpGO = PickDecoration();
                             DecObjects[background].Add(
                                 CreateDecoration(
                                     _tmpGO,
@@ -130,6 +132,25 @@ public class ParalaxPlanDecorated : ParalaxPlan {
                         }
                     }
 
+    }
+    /// <summary>
+    /// Picks a DecPrefab entry by DecWeights; DecLookups holds the running totals, and a missing
+    /// weight counts as 1.
+    /// </summary>
+    GameObject PickDecoration()
+    {
+        if (DecLookups == null || DecLookups.Length != DecPrefab.Length)
+        {
+            DecLookups = new float[DecPrefab.Length];
+            float _sum = 0;
+            for (int k = 0; k < DecPrefab.Length; k++)
+                DecLookups[k] = _sum += (DecWeights != null && k < DecWeights.Length) ? DecWeights[k] : 1;
+        }
+        float _r = Random.value * DecLookups[DecLookups.Length - 1];
+        for (int k = 0; k < DecLookups.Length; k++)
+            if (_r < DecLookups[k])
+                return DecPrefab[k];
+        return DecPrefab[DecPrefab.Length - 1];
     }
     public GameObject CreateDecoration(GameObject target, Vector3 pos, int background)
     {

@@ -55,6 +55,26 @@ public partial class PauseSlider : MonoBehaviour {
         return false;
 	}
 
+	/// <summary>
+	/// Slides the menu in or out and toggles the pause; the tweens run while the time scale is 0.
+	/// </summary>
+	public void ShowMenu () {
+		if (seq != null && isMoving)
+			seq.Kill ();
+
+		sliderShown = !sliderShown;
+		isMoving = true;
+		Fade.enabled = sliderShown;
+		if (sliderShown)
+			FadeColl.enabled = true;
+		if (PauseButtonPressed != null)
+			PauseButtonPressed ();
+		seq = DOTween.Sequence ().SetUpdate (true);
+		if (Slider != null)
+			seq.Join (Slider.DOLocalMove (sliderShown ? (Vector3)sliderOffset : Vector3.zero, sliderDeuration).SetEase (Ease.OutSine).SetUpdate (true));
+		seq.AppendCallback (OnSliderMoveComplete);
+	}
+
 	void OnSliderMoveComplete(){
 		isMoving = false;
 		if (!sliderShown)

@@ -95,7 +95,7 @@ public class PlaygroundController : MonoBehaviour {
 			Hero = (GD.Powers)(int)v;
 		CurrentHero = GD.Instance.GetHero (Hero);
 		// Spawns left of the screen. ShowUp then slides the hero in.
-		CurrentHero.transform.position = new Vector3 (GetScreen.left - 3.5f, -4.23f, 0);
+		CurrentHero.transform.position = new Vector3 (PNGetScreen.left - 3.5f, -4.23f, 0);
 		CurrentHero.SetActive (true);
 		CurrentHero.GetComponent<PersonageHero> ().ShowUp ();
 	}

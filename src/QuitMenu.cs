@@ -56,6 +56,31 @@ public partial class QuitMenu : MonoBehaviour
 		ShowMenu();
 	}
 
+	public void ShowMenu()
+	{
+		// A call during the animation is ignored; the sequence runs while the time scale is 0.
+		if (isMoving)
+			return;
+		isMoving = true;
+		menuShown = !menuShown;
+		seq = DOTween.Sequence().SetUpdate(true);
+		if (menuShown)
+		{
+			BackPanel.gameObject.SetActive(true);
+			PanelRaycaster.enabled = true;
+			seq.Append(BackPanel.DOFade(TargetAlpha, AnimationDuration).SetUpdate(true));
+			seq.Join(QuitMenuPanel.DOLocalMove(Vector3.zero, AnimationDuration).SetUpdate(true));
+		}
+		else
+		{
+			PanelRaycaster.enabled = false;
+			seq.Append(BackPanel.DOFade(0f, AnimationDuration).SetUpdate(true));
+			seq.Join(QuitMenuPanel.DOLocalMove(MenuShift, AnimationDuration).SetUpdate(true));
+			seq.AppendCallback(() => BackPanel.gameObject.SetActive(false));
+		}
+		seq.AppendCallback(cw);
+	}
+
 	void cw()
 	{
 		isMoving = false;

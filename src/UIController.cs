@@ -41,6 +41,12 @@ public class UIController : MonoBehaviour {
 		ScoreTxt.text = Score.ToString ();
 	}
 
+	public void ShowWinScreen(bool param){
+		Winscreen.SetActive (param);
+		Ballons.SetActive (param);
+		ShowPlaygroundGUI (!param);
+	}
+
 	void ShowPlaygroundGUI(bool param){
 		foreach (var item in PlaygroundObjects) {
 			item.SetActive (param);

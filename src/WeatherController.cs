@@ -131,6 +131,17 @@ public partial class WeatherController : MonoBehaviour
 		#endregion
 	}
 
+	void Start()
+	{
+		UpdateWeather();
+		Init();
+	}
+
+	void Update()
+	{
+		Process();
+	}
+
 	public void Init()
 	{
 		UpdateWeatherConditions();
@@ -288,10 +299,40 @@ public partial class WeatherController : MonoBehaviour
         if (minutes < 0)
             minutes = (float)System.DateTime.Now.Minute / 60f;
 
+        WeatherConditionsData.SetTimePeriod(GetTimePeriod(hour, minutes));
+        WeatherConditionsData.SetWeatherConditions(GetWeatherConditions(random_weather));
         SetSkyObjectsPos(hour, minutes);
 
 		SetWeatherEffects();
     }
+
+	void SetWeatherEffects()
+	{
+		Sky.color = WeatherConditionsData.GetSkyColor();
+		GeneralLight.intensity = WeatherConditionsData.GetSunIntensity();
+		ForegroundLight.intensity = WeatherConditionsData.GetForegroundIntensity();
+		if (CloudsCtr)
+		{
+			CloudsCtr.SetCloudsParams(WeatherConditionsData.GetCloudsColor(), WeatherConditionsData.GetCloudsScale(), WeatherConditionsData.GetCloudsShadow(), Transition_time);
+		}
+		// Only the particle of the current effect runs; None turns them all off.
+		var _effect = WeatherConditionsData.GetWeatherEffect();
+		foreach (var _particle in WeatherParticles)
+		{
+			if (_particle.Key == _effect)
+			{
+				_particle.Value.gameObject.SetActive(true);
+				_particle.Value.Play();
+			}
+			else
+			{
+				_particle.Value.Stop();
+				_particle.Value.gameObject.SetActive(false);
+			}
+		}
+		if (ThunderCtr)
+			ThunderCtr.SetThunderChance(WeatherConditionsData.GetThunderChance());
+	}
 
     public void UpdateWeather()
 	{
@@ -344,6 +385,8 @@ public partial class WeatherController : MonoBehaviour
 		if (string.IsNullOrEmpty(www.error))
 		{
 			ActualWeather = Weather = RecoverWeatherID(www.text);
+			// Not actual any more: the next Process shows the received weather.
+			actual = false;
 		}
 	}
 
@@ -373,7 +416,7 @@ public partial class WeatherController : MonoBehaviour
 		_index = Snow.IndexOf(_icon);
 		if (_index >= 0)
 		{
-			return WeatherConditions.Clear;
+			return WeatherConditions.Snow;
 		}
 
 		_index = Thunder.IndexOf(_icon);
