@@ -8,7 +8,7 @@ public class GD : MonoBehaviour
 	/// Last threat handed out. It starts at its default, fire, so the first GetNewMessage never
 	/// returns fire.
 	/// </summary>
-	Threat prew;
+	static Threat prew;
 
 	#region spark
 	public ParticleSystem Spark1;

@@ -20,36 +20,36 @@ public class AdmobManager
 
 	public void Init(bool testMode, bool autoLoadBanner, string bannerId, string interstitialId)
 	{
-		Console.WriteLine("[ads] init");
+		UnityEngine.Engine.Print("[ads] init");
 	}
 
 	public void LoadBanner(bool showWhenLoaded)
 	{
-		Console.WriteLine("[ads] load banner");
+		UnityEngine.Engine.Print("[ads] load banner");
 	}
 
 	/// <summary>Returns true when an interstitial was shown, i.e. when ads are on.</summary>
 	public bool ShowInterstitial()
 	{
 		if (isAdvertsDisabled) return false;
-		Console.WriteLine("[ads] interstitial");
+		UnityEngine.Engine.Print("[ads] interstitial");
 		return true;
 	}
 
-	public void ShowBanner() { Console.WriteLine("[ads] show banner"); }
+	public void ShowBanner() { UnityEngine.Engine.Print("[ads] show banner"); }
 
-	public void HideBanner() { Console.WriteLine("[ads] hide banner"); }
+	public void HideBanner() { UnityEngine.Engine.Print("[ads] hide banner"); }
 
 	public void RepositionBanner(AdmobAd.AdLayout layout)
 	{
 		BannerAdPosition = layout;
-		Console.WriteLine("[ads] banner at " + layout);
+		UnityEngine.Engine.Print("[ads] banner at " + layout);
 	}
 
 	public void DisableAllAds()
 	{
 		isAdvertsDisabled = true;
-		Console.WriteLine("[ads] all ads disabled");
+		UnityEngine.Engine.Print("[ads] all ads disabled");
 	}
 }
 
@@ -60,12 +60,6 @@ public static class AdmobAd
 
 public static class AdmobAdAgent
 {
-	/// <summary>Raised when the user closes an interstitial; here only through DismissInterstitialForTest.</summary>
+	/// <summary>Raised when the user closes an interstitial; no interstitial is really shown here.</summary>
 	public static event Action OnDismissScreenInterstitial;
-
-	/// <summary>For tests: the shown interstitial is closed.</summary>
-	public static void DismissInterstitialForTest()
-	{
-		if (OnDismissScreenInterstitial != null) OnDismissScreenInterstitial();
-	}
 }

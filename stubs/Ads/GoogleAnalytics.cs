@@ -8,6 +8,6 @@ public class GoogleAnalytics
 
 	public void LogEvent(string category, string action, string label, long value)
 	{
-		Console.WriteLine("[analytics] " + category + " | " + action + " | " + label + " | " + value);
+		UnityEngine.Engine.Print("[analytics] " + category + " | " + action + " | " + label + " | " + value);
 	}
 }

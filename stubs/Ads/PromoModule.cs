@@ -14,7 +14,7 @@ namespace PromoPlugin
 
 		public float GetBannerTime()
 		{
-			Console.WriteLine("[promo] banner time 30");
+			UnityEngine.Engine.Print("[promo] banner time 30");
 			return 30f;
 		}
 	}

@@ -121,7 +121,7 @@ namespace DG.Tweening
 
 		internal static void Report(Exception e)
 		{
-			Console.WriteLine("[exception] " + e.GetType().Name + ": " + e.Message);
+			UnityEngine.Debug.LogException(e);
 		}
 	}
 

@@ -17,19 +17,19 @@ namespace OnePF
 
 		public static void init(Options options)
 		{
-			Console.WriteLine("[billing] init");
+			UnityEngine.Engine.Print("[billing] init");
 			OpenIABEventManager.RaiseBillingSupported();
 		}
 
 		public static void purchaseProduct(string sku, string developerPayload = "")
 		{
-			Console.WriteLine("[billing] purchase " + sku);
+			UnityEngine.Engine.Print("[billing] purchase " + sku);
 			OpenIABEventManager.RaisePurchaseFailed(6, "purchase not completed: no store here");
 		}
 
 		public static void purchaseSubscription(string sku, string developerPayload = "")
 		{
-			Console.WriteLine("[billing] subscribe " + sku);
+			UnityEngine.Engine.Print("[billing] subscribe " + sku);
 			OpenIABEventManager.RaisePurchaseFailed(6, "subscription not completed: no store here");
 		}
 

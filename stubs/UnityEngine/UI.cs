@@ -62,7 +62,9 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
+		float fill = 1;
+		// Unity clamps the fill to [0, 1].
+		public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
 	}
 
 	public class GraphicRaycaster : Behaviour { }
