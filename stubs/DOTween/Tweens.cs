@@ -9,13 +9,8 @@ namespace DG.Tweening
 	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
 	public enum LoopType { Restart, Yoyo, Incremental }
 	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-	public enum Ease
-	{
-		Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-		InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-		InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-		InBounce, OutBounce, InOutBounce
-	}
+	// The eases the game uses, and OutQuad, the default.
+	public enum Ease { Unset, Linear, OutSine, OutQuad, InCubic, OutElastic, OutBounce, InOutBounce }
 
 	public interface IDOTweenInit
 	{
@@ -503,48 +498,16 @@ namespace DG.Tweening
 			if (t >= 1) return 1;
 			switch (ease)
 			{
-				case Ease.InSine: return 1 - Cos(t * PI / 2);
 				case Ease.OutSine: return Sin(t * PI / 2);
-				case Ease.InOutSine: return -(Cos(PI * t) - 1) / 2;
-				case Ease.InQuad: return In(t, 2);
-				case Ease.InOutQuad: return InOut(t, 2);
-				case Ease.InCubic: return In(t, 3);
-				case Ease.OutCubic: return Out(t, 3);
-				case Ease.InOutCubic: return InOut(t, 3);
-				case Ease.InQuart: return In(t, 4);
-				case Ease.OutQuart: return Out(t, 4);
-				case Ease.InOutQuart: return InOut(t, 4);
-				case Ease.InQuint: return In(t, 5);
-				case Ease.OutQuint: return Out(t, 5);
-				case Ease.InOutQuint: return InOut(t, 5);
-				case Ease.InExpo: return Pow(2, 10 * t - 10);
-				case Ease.OutExpo: return 1 - Pow(2, -10 * t);
-				case Ease.InOutExpo: return t < 0.5f ? Pow(2, 20 * t - 10) / 2 : (2 - Pow(2, -20 * t + 10)) / 2;
-				case Ease.InCirc: return 1 - Sqrt(1 - t * t);
-				case Ease.OutCirc: return Sqrt(1 - (t - 1) * (t - 1));
-				case Ease.InOutCirc:
-					return t < 0.5f ? (1 - Sqrt(1 - 4 * t * t)) / 2 : (Sqrt(1 - (2 - 2 * t) * (2 - 2 * t)) + 1) / 2;
-				case Ease.InElastic: return -Pow(2, 10 * t - 10) * Sin((10 * t - 10.75f) * 2 * PI / 3);
+				case Ease.InCubic: return Pow(t, 3);
 				case Ease.OutElastic: return Pow(2, -10 * t) * Sin((10 * t - 0.75f) * 2 * PI / 3) + 1;
-				case Ease.InOutElastic:
-					{
-						float s = Sin((20 * t - 11.125f) * 2 * PI / 4.5f);
-						return t < 0.5f ? -Pow(2, 20 * t - 10) * s / 2 : Pow(2, -20 * t + 10) * s / 2 + 1;
-					}
-				case Ease.InBack: return Back(t);
-				case Ease.OutBack: return 1 - Back(1 - t);
-				case Ease.InOutBack: return t < 0.5f ? Back(2 * t) / 2 : 1 - Back(2 - 2 * t) / 2;
-				case Ease.InBounce: return 1 - Bounce(1 - t);
 				case Ease.OutBounce: return Bounce(t);
 				case Ease.InOutBounce: return t < 0.5f ? (1 - Bounce(1 - 2 * t)) / 2 : (1 + Bounce(2 * t - 1)) / 2;
 				default: return Out(t, 2); // Unset and OutQuad: the default ease
 			}
 		}
 
-		static float In(float t, int p) { return Pow(t, p); }
 		static float Out(float t, int p) { return 1 - Pow(1 - t, p); }
-		static float InOut(float t, int p) { return t < 0.5f ? Pow(2, p - 1) * Pow(t, p) : 1 - Pow(2 - 2 * t, p) / 2; }
-		static float Back(float t) { const float s = 1.70158f; return t * t * ((s + 1) * t - s); }
 
 		static float Bounce(float t)
 		{
@@ -557,8 +520,6 @@ namespace DG.Tweening
 		}
 
 		static float Sin(float x) { return (float)Math.Sin(x); }
-		static float Cos(float x) { return (float)Math.Cos(x); }
-		static float Sqrt(float x) { return (float)Math.Sqrt(Math.Max(0, x)); }
 		static float Pow(float x, float y) { return (float)Math.Pow(x, y); }
 	}
 }
