@@ -14,7 +14,6 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public float nearClipPlane = 0.3f;
-		public Color backgroundColor;
 		public Matrix4x4 projectionMatrix;
 		public float aspect => (float)Screen.width / Screen.height;
 
@@ -58,7 +57,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 		public override Bounds bounds => sprite == null ? base.bounds
 			: new Bounds(transform.position, Vector3.Scale(sprite.bounds.size, transform.lossyScale));
 	}
@@ -67,7 +65,6 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public int positionCount = 2;
 		public float startWidth, endWidth;
 		Vector3[] positions = new Vector3[2];
 		public void SetPosition(int index, Vector3 p)
@@ -75,7 +72,6 @@ namespace UnityEngine
 			if (index >= positions.Length) Array.Resize(ref positions, index + 1);
 			positions[index] = p;
 		}
-		public Vector3 GetPosition(int index) => positions[index];
 		public void SetWidth(float start, float end)
 		{
 			startWidth = start;
@@ -104,14 +100,10 @@ namespace UnityEngine
 			started = Time.time;
 		}
 		public void Stop() => playing = false;
-		public void Pause() => playing = false;
 	}
 
 	/// <summary>The old particle component; only carried by objects.</summary>
-	public class ParticleEmitter : Component
-	{
-		public bool emit;
-	}
+	public class ParticleEmitter : Component { }
 
 	/// <summary>Keeps triggers and bools. The host may give it the states of its asset: clip
 	/// lengths, a message sent when a state is entered, and transitions by trigger, by bool or at
@@ -127,7 +119,6 @@ namespace UnityEngine
 		List<Transition> transitions = new List<Transition>();
 		[NonSerialized] State current;
 		[NonSerialized] float inState;
-		public string CurrentState => current?.name;
 
 		public void AddState(string name, float length = 0, string enterMessage = null) =>
 			states.Add(new State { name = name, length = length, enterMessage = enterMessage });
@@ -141,7 +132,6 @@ namespace UnityEngine
 			triggers.Add(name);
 			Evaluate();
 		}
-		public void ResetTrigger(string name) => triggers.Remove(name);
 		public void SetBool(string name, bool value)
 		{
 			bools[name] = value;
@@ -183,8 +173,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int frequency { get; private set; }
-		public int channels { get; private set; }
 
 		/// <summary>Reads the RIFF header: the length is the data size over the byte rate.</summary>
 		internal static AudioClip FromWav(string file)
@@ -201,9 +189,7 @@ namespace UnityEngine
 					long next = r.BaseStream.Position + size + (size & 1);
 					if (id == "fmt ")
 					{
-						r.ReadInt16();
-						clip.channels = r.ReadInt16();
-						clip.frequency = r.ReadInt32();
+						r.ReadBytes(8);
 						byteRate = r.ReadInt32();
 					}
 					else if (id == "data" && byteRate > 0)
@@ -226,12 +212,10 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public float volume = 1;
-		public float pitch = 1;
 		[NonSerialized] bool playing;
 		[NonSerialized] float started;
 
 		public bool isPlaying => playing && clip != null && (loop || Time.unscaledTime - started < clip.length);
-		public float time => playing ? Time.unscaledTime - started : 0;
 
 		public void Play()
 		{
@@ -241,7 +225,6 @@ namespace UnityEngine
 		}
 		public void Stop() => playing = false;
 		public void Pause() => playing = false;
-		public void UnPause() => playing = true;
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1)
 		{

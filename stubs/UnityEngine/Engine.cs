@@ -404,20 +404,11 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.owner == (Object)mb)) c.done = true;
-		}
-
 		static void Advance(Coroutine c)
 		{
 			try
 			{
-				if (c.routine.MoveNext())
-				{
-					c.waitFor = c.routine.Current;
-					if (c.waitFor is WaitForSeconds w) c.waitUntil = Time.time + w.seconds;
-				}
+				if (c.routine.MoveNext()) c.waitFor = c.routine.Current;
 				else c.done = true;
 			}
 			catch (Exception ex)
@@ -434,7 +425,6 @@ namespace UnityEngine
 				if (c.done) continue;
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
 				if (c.waitFor is WWW www && !www.isDone) continue;
-				if (c.waitFor is WaitForSeconds && Time.time < c.waitUntil) continue;
 				Advance(c);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -447,7 +437,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
@@ -503,7 +492,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) => button == 0 && down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && up;
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
 	}
 
 	public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
@@ -515,7 +503,6 @@ namespace UnityEngine
 	{
 		public LocationServiceStatus status { get; private set; }
 		public LocationInfo lastData { get; private set; }
-		public bool isEnabledByUser => !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_LOCATION"));
 
 		public void Start()
 		{
@@ -528,7 +515,6 @@ namespace UnityEngine
 			}
 			else status = LocationServiceStatus.Failed;
 		}
-		public void Stop() => status = LocationServiceStatus.Stopped;
 	}
 
 	public static class Screen
@@ -541,7 +527,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Debug
@@ -557,7 +542,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static bool isPlaying => true;
 		public static void OpenURL(string url) => Engine.Print("[url] " + url);
 		public static void Quit()
 		{
@@ -613,14 +597,10 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def;
-		public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : def;
 		public static string GetString(string key, string def = "") => Values.TryGetValue(key, out string v) ? v : def;
 		public static void SetInt(string key, int v) => Set(key, v.ToString(CultureInfo.InvariantCulture));
-		public static void SetFloat(string key, float v) => Set(key, v.ToString(CultureInfo.InvariantCulture));
 		public static void SetString(string key, string v) => Set(key, v);
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		static void Set(string key, string v)
@@ -691,11 +671,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene { public string name; }
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
-		public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
 	}
 }

@@ -80,10 +80,7 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider;
-		public Collider2D otherCollider;
-		public Rigidbody2D rigidbody => collider.attachedRigidbody;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public struct RaycastHit2D
@@ -91,8 +88,6 @@ namespace UnityEngine
 		public Collider2D collider;
 		public Vector2 point;
 		public float distance;
-		public Transform transform => collider?.transform;
-		public Rigidbody2D rigidbody => collider?.attachedRigidbody;
 		public static implicit operator bool(RaycastHit2D h) => h.collider != null;
 	}
 
@@ -145,8 +140,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					Tell(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-					Tell(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+					Tell(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+					Tell(b, "OnCollisionEnter2D", new Collision2D { collider = a });
 				}
 			}
 			foreach (var (a, b) in now)
@@ -247,7 +242,6 @@ namespace UnityEngine
 		public Collider collider;
 		public Vector3 point;
 		public float distance;
-		public Transform transform => collider?.transform;
 	}
 
 	public static class Physics
