@@ -25,6 +25,7 @@ namespace Tests
 			Directory.CreateDirectory(Path.Combine(Dir, "Sounds"));
 			Resources.Roots.Insert(0, Dir);
 			Engine.Output += Lines.Add;
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(Dir, true);
 		}
 
 		/// <summary>Starts a scene; keepSettings plays a restart of the program.</summary>
