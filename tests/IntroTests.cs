@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -29,7 +28,7 @@ namespace Tests
 			Assert.Equal("Intro", Engine.ActiveScene);
 			Play.Do("wait 0.3");
 			Assert.Equal(Level(threat), Engine.ActiveScene);
-			File.Delete(Path.Combine(Play.Dir, "Sounds", "message.wav"));
+			Play.RemoveClips("message");
 			Play.NoErrors();
 		}
 

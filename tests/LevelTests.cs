@@ -17,11 +17,9 @@ namespace Tests
 		}
 
 		static float Fill => Play.Get<Image>("Timer").fillAmount;
-		static string Score => Play.Get<Text>("ScoreTxt").text;
 		static float Speed => Play.Get<ParalaxBackground>("ParalaxBackground").Movespeed;
 		static int Count(string text) => Play.Lines.Count(l => l.Contains(text));
 		static GameObject Nearest(string name) => Engine.SceneObjects().Where(g => g.name == name && g.activeInHierarchy).OrderBy(g => g.transform.position.x).First();
-		static void Tap(Vector3 p) => Host.Tap(p, p);
 		/// <summary>A hatch's middle: its body collider and its near mark are there.</summary>
 		static Vector3 Body(GameObject o) => o.transform.position + Vector3.up * 1.5f;
 
@@ -45,7 +43,7 @@ namespace Tests
 			Assert.Contains(Engine.SceneObjects(), g => g.name.StartsWith("Family ") && g.activeSelf);
 			Transform[] balloons = Play.Get<BalloonController>("Balloons").GetComponentsInChildren<BalloonCenter>().Select(b => b.transform).ToArray();
 			Assert.Equal(20, balloons.Length);
-			Tap(balloons.OrderBy(b => b.position.y).Last().position);
+			Play.Tap(balloons.OrderBy(b => b.position.y).Last().position);
 			Assert.Equal("1", Play.Get<Text>("PoppedCount").text);
 
 			Play.Click("Restart");
@@ -124,22 +122,22 @@ namespace Tests
 			Transform valve = kran.transform.Find("KranValve");
 			ParticleSystem water = kran.transform.Find("KranWater").GetComponent<ParticleSystem>();
 			Assert.True(water.isPlaying);
-			Tap(valve.position);
+			Play.Tap(valve.position);
 			Assert.Equal(1, Count("[audio] bt_2"));
 			GD gd = Play.Get<GD>("GD");
 			Assert.True(gd.Spark1.isPlaying);
 			Assert.InRange(valve.position.x - gd.Spark1transform.position.x, -0.2f, 0);
 			Assert.Equal(valve.position.y, gd.Spark1transform.position.y, 2);
-			Assert.Equal("1", Score);
+			Assert.Equal("1", Play.Score);
 			Play.Do("wait 0.6");
 			Assert.False(water.isPlaying);
 			Assert.True(kran.GetComponent<Collider2D>().isTrigger);
-			Tap(new Vector3(4, 3));
+			Play.Tap(new Vector3(4, 3));
 			Assert.Equal(2, Count("[audio] bt_2"));
-			Assert.Equal("1", Score);
+			Assert.Equal("1", Play.Score);
 			Play.Do("wait 2");
 			Assert.Equal(PersonageHero.state.Running, hero.State);
-			System.IO.File.Delete(System.IO.Path.Combine(Play.Dir, "Sounds", "bt_2.wav"));
+			Play.RemoveClips("bt_2");
 			Play.NoErrors();
 		}
 
@@ -153,21 +151,20 @@ namespace Tests
 			GameObject luk = Nearest("Luk(Clone)");
 			Obsticle o = luk.GetComponent<Obsticle>();
 			Assert.False(o.IsHeroNear);
-			Tap(Body(luk));
+			Play.Tap(Body(luk));
 			Assert.Equal(1, Count("[audio] bt_2"));
 			Assert.Equal(0, Count("[audio] bt_1"));
-			Assert.Equal("0", Score);
+			Assert.Equal("0", Play.Score);
 			Assert.True(luk.GetComponent<Collider2D>().enabled);
 			Play.Do("wait 0.6");
 			Assert.True(o.IsHeroNear);
-			Tap(Body(luk));
+			Play.Tap(Body(luk));
 			Assert.Equal(1, Count("[audio] bt_1"));
-			Assert.Equal("1", Score);
+			Assert.Equal("1", Play.Score);
 			Assert.False(luk.GetComponent<Collider2D>().enabled);
 			Play.Do("wait 2");
 			Assert.Equal(PersonageHero.state.Running, hero.State);
-			System.IO.File.Delete(System.IO.Path.Combine(Play.Dir, "Sounds", "bt_1.wav"));
-			System.IO.File.Delete(System.IO.Path.Combine(Play.Dir, "Sounds", "bt_2.wav"));
+			Play.RemoveClips("bt_1", "bt_2");
 		}
 
 		[Fact]
@@ -178,14 +175,14 @@ namespace Tests
 			GameObject luk = Nearest("Luk(Clone)");
 			Assert.Equal(PersonageHero.state.Falling, hero.State);
 			Assert.Equal(0, Speed);
-			Tap(Body(luk));
+			Play.Tap(Body(luk));
 			Assert.True(luk.GetComponent<Collider2D>().enabled);
-			Assert.Equal("0", Score);
+			Assert.Equal("0", Play.Score);
 			Play.Do("wait 2");
 			Assert.Equal(PersonageHero.state.Standing, hero.State);
 			Assert.Equal(0, Speed);
-			Tap(Body(luk));
-			Assert.Equal("1", Score);
+			Play.Tap(Body(luk));
+			Assert.Equal("1", Play.Score);
 			Play.Do("wait 1");
 			Assert.Equal(PersonageHero.state.Running, hero.State);
 			Assert.Equal(4.5f, Speed);

@@ -45,6 +45,12 @@ namespace Tests
 			foreach (string c in commands) Host.Execute(c);
 		}
 
+		/// <summary>A finger down and up at a world point.</summary>
+		public static void Tap(Vector3 at) => Host.Tap(at, at);
+
+		/// <summary>The level's score as its text shows it.</summary>
+		public static string Score => Get<UnityEngine.UI.Text>("ScoreTxt").text;
+
 		/// <summary>A click on a UI button: its On Click list runs, then a frame.</summary>
 		public static void Click(string name)
 		{
@@ -78,6 +84,11 @@ namespace Tests
 				w.Write(data);
 				w.Write(new byte[data]);
 			}
+		}
+
+		public static void RemoveClips(params string[] names)
+		{
+			foreach (string name in names) File.Delete(Path.Combine(Dir, "Sounds", name + ".wav"));
 		}
 
 		public static void NoErrors() => Assert.Empty(Engine.Errors);

@@ -50,7 +50,7 @@ namespace Tests
 			Assert.False(GameSettings.IsMusicEnabled());
 			Assert.True(Play.Get<Toggle>("Music").isOn);
 			Assert.True(GameSettings.IsSoundsEnabled());
-			System.IO.File.Delete(System.IO.Path.Combine(Play.Dir, "Sounds", "Loop 4 song.wav"));
+			Play.RemoveClips("Loop 4 song");
 		}
 
 		[Fact]

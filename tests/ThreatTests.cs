@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -9,11 +8,9 @@ namespace Tests
 {
 	public class ThreatTests
 	{
-		static string Score => Play.Get<Text>("ScoreTxt").text;
 		static Metor[] Meteors() => Object.FindObjectsOfType<Metor>();
 		static Collider2D Body(Component c) => c.GetComponents<Collider2D>().FirstOrDefault(x => x.enabled && !x.isTrigger);
-		static void Tap(Vector3 at) => Host.Tap(at, at);
-		static void Tap(Collider2D c) => Tap(c.bounds.center);
+		static void Tap(Collider2D c) => Play.Tap(c.bounds.center);
 
 		/// <summary>Runs the level as a player would: a close hit on each crater, hatch or landed
 		/// spider the hero has come near, a far hit on each spraying valve ahead of him.</summary>
@@ -28,23 +25,21 @@ namespace Tests
 					Collider2D body = Body(o);
 					if (body == null || o.Type == Obsticle.type.Boss || o.Type == Obsticle.type.WaterBoss) continue;
 					if (o.Type == Obsticle.type.Kran ? o.transform.position.x < 0 : o.CloseHit && o.IsHeroNear)
-						Tap(o.Type == Obsticle.type.Kran ? o.GetPositionForAFarShot().position : body.bounds.center);
+						Play.Tap(o.Type == Obsticle.type.Kran ? o.GetPositionForAFarShot().position : body.bounds.center);
 				}
 			}
 		}
 
-		static void Sounds(bool make, params string[] names)
+		static void Clips(params string[] names)
 		{
-			foreach (string n in names)
-				if (make) Play.Clip(n, 0.5f);
-				else File.Delete(Path.Combine(Play.Dir, "Sounds", n + ".wav"));
+			foreach (string n in names) Play.Clip(n, 0.5f);
 		}
 
 		[Fact]
 		public void MeteorsFallAndExplodeBigOnesLeaveCratersAndAHitOnTheLavaBossWins()
 		{
 			string[] clips = { "mt_fly", "mt_boom_big", "mt_boom_small" };
-			Sounds(true, clips);
+			Clips(clips);
 			Play.Start("PlayGround_Meteor", seed: 1);
 			Play.Do("wait 0.9");
 			Assert.Empty(Meteors());
@@ -60,8 +55,8 @@ namespace Tests
 			// The meteor of 3 s, hit from afar while it falls: a point at once, the crash 0.5 s later.
 			Play.Do("wait 0.3");
 			Metor second = Assert.Single(Meteors(), m => m != first);
-			Tap(second.transform.position);
-			Assert.Equal("1", Score);
+			Play.Tap(second.transform.position);
+			Assert.Equal("1", Play.Score);
 			Run(0.8f);
 			Assert.False(second.gameObject.activeSelf);
 			Run(1.2f);
@@ -84,15 +79,15 @@ namespace Tests
 			Run(10, () => obstacle.IsHeroNear);
 			// A second tap finds the boss dead: one victory.
 			Vector3 at = Body(obstacle).bounds.center;
-			Tap(at);
-			Tap(at);
+			Play.Tap(at);
+			Play.Tap(at);
 			Play.Do("wait 3.7");
 			Assert.False(Play.Find("Winscreen").activeSelf);
 			Play.Do("wait 0.5");
 			Assert.True(Play.Find("Winscreen").activeSelf);
 			Assert.Single(Engine.SceneObjects(), g => g.name.StartsWith("Win "));
 			Assert.Equal(flown, Play.Lines.Count(l => l == "[audio] mt_fly"));
-			Sounds(false, clips);
+			Play.RemoveClips(clips);
 			Play.NoErrors();
 		}
 
@@ -121,7 +116,7 @@ namespace Tests
 		[Fact]
 		public void MeteorsWaitWhileTheHeroStandsAndComeAgainWhenHeRuns()
 		{
-			Sounds(true, "mt_fly");
+			Clips("mt_fly");
 			Play.Start("PlayGround_Meteor", seed: 1);
 			// The track's first crater stops him at about 3.5 s, after the meteors of 1 and 3 s.
 			Play.Do("wait 10");
@@ -130,20 +125,20 @@ namespace Tests
 			Tap(Body(Object.FindObjectsOfType<Obsticle>().First(o => o.IsHeroNear)));
 			Play.Do("wait 3");
 			Assert.Equal(3, Play.Lines.Count(l => l == "[audio] mt_fly"));
-			Sounds(false, "mt_fly");
+			Play.RemoveClips("mt_fly");
 		}
 
 		[Fact]
 		public void OnTheWaterLevelValvesAndHatchesCloseAndAHitOnTheBossWins()
 		{
-			Sounds(true, "wt_valve");
+			Clips("wt_valve");
 			Play.Start("PlayGround_Water", seed: 5);
 			Play.Do("wait 2.5");
 			KranScript kran = Object.FindObjectsOfType<KranScript>().OrderBy(k => k.transform.position.x).First();
 			Assert.True(kran.Water.isPlaying);
 			int valves = Play.Lines.Count(l => l == "[audio] wt_valve");
-			Tap(kran.Kran.position);
-			Assert.Equal("1", Score);
+			Play.Tap(kran.Kran.position);
+			Assert.Equal("1", Play.Score);
 			Play.Do("wait 0.6");
 			Assert.False(kran.Water.isPlaying);
 			Assert.Equal(valves + 1, Play.Lines.Count(l => l == "[audio] wt_valve"));
@@ -153,7 +148,7 @@ namespace Tests
 			LukScript luk = Near();
 			Assert.True(luk.Water.isPlaying);
 			Tap(luk.Collider);
-			Assert.Equal("2", Score);
+			Assert.Equal("2", Play.Score);
 			Assert.False(luk.Water.isPlaying);
 			Assert.False(luk.Collider.enabled);
 
@@ -166,20 +161,20 @@ namespace Tests
 			Assert.False(Play.Find("Winscreen").activeSelf);
 			Play.Do("wait 0.5");
 			Assert.True(Play.Find("Winscreen").activeSelf);
-			Sounds(false, "wt_valve");
+			Play.RemoveClips("wt_valve");
 			Play.NoErrors();
 		}
 
 		[Fact]
 		public void AFarHitDropsASpiderSmallOnesCrashAndABigOneLandsForACloseHit()
 		{
-			Sounds(true, "sp_kill", "sp_kill_big");
+			Clips("sp_kill", "sp_kill_big");
 			Play.Start("PlayGround_Spiders", seed: 5);
 			Play.Do("wait 2.5");
 			SpiderScr small = Object.FindObjectsOfType<SpiderScr>().OrderBy(s => s.transform.position.x).First();
 			Assert.False(small.isBig);
-			Tap(small.Farhit.transform.position);
-			Assert.Equal("1", Score);
+			Play.Tap(small.Farhit.transform.position);
+			Assert.Equal("1", Play.Score);
 			Play.Do("wait 0.6");
 			Assert.False(small.Rope.activeSelf);
 			Play.Do("wait 1");
@@ -188,7 +183,7 @@ namespace Tests
 			SpiderScr big = Object.FindObjectsOfType<SpiderScr>().First(s => s.isBig);
 			Obsticle obstacle = big.GetComponent<Obsticle>();
 			Run(12, () => big.transform.position.x < 4);
-			Tap(big.Farhit.transform.position);
+			Play.Tap(big.Farhit.transform.position);
 			Play.Do("wait 0.6");
 			Assert.False(big.Rope.activeSelf);
 			Run(3, () => obstacle.CloseHit);
@@ -196,7 +191,7 @@ namespace Tests
 			Run(5, () => obstacle.IsHeroNear);
 			Tap(Body(obstacle));
 			Assert.Contains("[audio] sp_kill_big", Play.Lines);
-			Sounds(false, "sp_kill", "sp_kill_big");
+			Play.RemoveClips("sp_kill", "sp_kill_big");
 			Play.NoErrors();
 		}
 	}
