@@ -276,6 +276,7 @@ public partial class WeatherController : MonoBehaviour
 
     public TimePeriod GetTimePeriod(float hour, float minutes)
     {
+		hour += minutes;
 		if (hour >= EarlyInTheMorning.start && hour < EarlyInTheMorning.end)
 			return TimePeriod.EarlyInTheMorning;
 		else if (hour >= Morning.start && hour < Morning.end)

@@ -132,11 +132,12 @@ namespace Tests
 		public void TimePeriodsStartAtTheirBounds()
 		{
 			Play.Start("PlayGround_Spiders");
-			float[] hours = { 0, 4.49f, 4.5f, 4.99f, 5, 6.99f, 7, 17.99f, 18, 19.99f, 20, 21.49f, 21.5f, 23.9f };
+			float[] hours = { 0, 4, 4, 4, 5, 6, 7, 17, 18, 19, 20, 21, 21, 23 };
+			float[] minutes = { 0, 0.49f, 0.5f, 0.99f, 0, 0.99f, 0, 0.99f, 0, 0.99f, 0, 0.49f, 0.5f, 0.9f };
 			TimePeriod[] expected = { TimePeriod.Night, TimePeriod.Night, TimePeriod.EarlyInTheMorning, TimePeriod.EarlyInTheMorning,
 				TimePeriod.Morning, TimePeriod.Morning, TimePeriod.Day, TimePeriod.Day, TimePeriod.Evening, TimePeriod.Evening,
 				TimePeriod.Twilight, TimePeriod.Twilight, TimePeriod.Night, TimePeriod.Night };
-			Assert.Equal(expected, hours.Select(h => W.GetTimePeriod(h, 0)));
+			Assert.Equal(expected, hours.Select((h, i) => W.GetTimePeriod(h, minutes[i])));
 		}
 	}
 }
