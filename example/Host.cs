@@ -9,8 +9,8 @@ using UnityEngine.UI;
 namespace Example
 {
 	/// <summary>
-	/// Plays Unity's part: registers a builder for each scene, starts in Intro, runs the frames at
-	/// a fixed step and turns typed commands into input.
+	/// Plays Unity's part: registers a builder for each scene, starts in InitScene and goes on to
+	/// Intro, runs the frames at a fixed step and turns typed commands into input.
 	/// </summary>
 	public static class Host
 	{
@@ -18,7 +18,9 @@ namespace Example
 
 		static void Main()
 		{
-			Start();
+			// The build's first scene holds the start-up objects; the splash after it loads Intro.
+			Start("InitScene");
+			Execute("scene Intro");
 			string line;
 			while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 				Execute(line);
@@ -46,6 +48,8 @@ namespace Example
 				{
 					case "scene":
 						SceneManager.LoadScene(Enum.Parse<FenveFen.Scenes>(a[1]).ToString());
+						// The load comes at the end of a frame; the new scene's first frame follows.
+						Engine.Step(Frame);
 						Engine.Step(Frame);
 						break;
 					case "wait":
@@ -60,6 +64,12 @@ namespace Example
 						break;
 					case "key":
 						Input.PressKey(Enum.Parse<KeyCode>(a[1], true));
+						Engine.Step(Frame);
+						break;
+					case "click":
+						Button button = Find(a[1])?.GetComponent<Button>();
+						if (button != null) button.onClick.Invoke();
+						else Console.WriteLine("no button " + a[1]);
 						Engine.Step(Frame);
 						break;
 					case "call":

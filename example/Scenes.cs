@@ -10,6 +10,7 @@ namespace Example
 	{
 		public static void Register()
 		{
+			Engine.RegisterScene("InitScene", () => { Build.Basics(); Build.Localization(); });
 			Engine.RegisterScene("Intro", Intro);
 			Engine.RegisterScene("Push", Push);
 			Engine.RegisterScene("PlayGround_Meteor", () => Level(GD.Threat.fire));

@@ -12,8 +12,11 @@ namespace Tests
 		public void PlayButtonRunsTheAlarmAndATapOnACostumePicksThatHero()
 		{
 			Play.Clip("message", 1);
+			Play.Clip("Button - Click", 0.1f);
 			Play.Start();
 			Play.Click("Play");
+			Assert.True(Play.Printed("[audio] Button - Click"));
+			Assert.True(Play.Printed("[vibrate]"));
 			GD.Threat threat = (GD.Threat)BufferManager.GetVar(BufferManager.Vars.ThreatType);
 			Play.Do("wait 3");
 			Assert.True(Play.Printed("[audio] message"));
@@ -28,7 +31,7 @@ namespace Tests
 			Assert.Equal("Intro", Engine.ActiveScene);
 			Play.Do("wait 0.3");
 			Assert.Equal(Level(threat), Engine.ActiveScene);
-			Play.RemoveClips("message");
+			Play.RemoveClips("message", "Button - Click");
 			Play.NoErrors();
 		}
 

@@ -113,6 +113,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PauseButtonPausesAndMenuButtonBringsTheIntroWithTimeRunning()
+		{
+			Start("PlayGround_Spiders", 1);
+			Play.Do("wait 1");
+			Play.Click("PauseButton");
+			Assert.Equal(0, Time.timeScale);
+			Play.Click("MenuButton");
+			Play.Do("wait 0.1");
+			Assert.Equal("Intro", Engine.ActiveScene);
+			Assert.Equal(1, Time.timeScale);
+			// A name with no button is said, and the program goes on.
+			System.IO.TextWriter stdout = System.Console.Out;
+			System.IO.StringWriter said = new System.IO.StringWriter();
+			System.Console.SetOut(said);
+			Play.Click("NoSuch");
+			System.Console.SetOut(stdout);
+			Assert.Contains("no button NoSuch", said.ToString());
+			Play.Click("Play");
+			Play.Do("wait 10");
+			Assert.True(Play.Get<BoxCollider>("Costume_bat").enabled);
+		}
+
+		[Fact]
 		public void AFarShotOnAValveSparksScoresAndClosesItAndASecondShotFires()
 		{
 			Play.Clip("bt_2", 0.1f);

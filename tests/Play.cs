@@ -51,12 +51,7 @@ namespace Tests
 		/// <summary>The level's score as its text shows it.</summary>
 		public static string Score => Get<UnityEngine.UI.Text>("ScoreTxt").text;
 
-		/// <summary>A click on a UI button: its On Click list runs, then a frame.</summary>
-		public static void Click(string name)
-		{
-			Get<UnityEngine.UI.Button>(name).onClick.Invoke();
-			Engine.Step(Host.Frame);
-		}
+		public static void Click(string name) => Host.Execute("click " + name);
 
 		public static bool Printed(string text) => Lines.Any(l => l.Contains(text));
 

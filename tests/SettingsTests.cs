@@ -95,8 +95,11 @@ namespace Tests
 			Assert.Equal("fr", Play.Get<Image>("LangButton").sprite.name);
 			Play.Do("key Escape", "wait 0.5");
 			Assert.Equal("Tu veux quitter le jeu ?", Play.Get<Text>("QuitQuestion").text);
-			Play.Start(keepSettings: true);
+			// A restart as the program does it: InitScene first, then the Intro.
+			Play.Start("InitScene", keepSettings: true);
+			Play.Do("scene Intro");
 			Assert.Equal(Languages.Language.fr, Languages.GetLanguage());
+			Assert.Equal("Jouer", Play.Get<Text>("PlayText").text);
 			Languages.SetLanguage(Languages.Language.en);
 		}
 
