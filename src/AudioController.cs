@@ -162,10 +162,11 @@ public static class AudioController
                 AudioClip clip = clips[i];
                 stack.InsertCallback(delay, () =>
                 {
-                    PlayStream(GetSrc(), clip);
+                    if (clip != null)
+                        PlayStream(GetSrc(), clip);
                 });
-                // A missing clip still has its callback scheduled but adds no time, so the next
-                // entry starts at the same moment.
+                // A missing clip plays nothing and adds no time, so the next entry starts at the
+                // same moment.
                 if (clips[i] == null)
                 {
                     Debug.Log("Sound " + snd_name[i] + " is null");
@@ -248,7 +249,7 @@ public static class AudioController
         AudioClip clip = LanguageAudio.GetSoundByName(word, true);
         if (clip != null)
         {
-            PlayStream(GameSoundsSource, clip);
+            PlayWords(GameSoundsSource, clip);
         }
     }
 
@@ -308,7 +309,8 @@ public static class AudioController
         sources.Clear();
     }
     /// <summary>
-    /// Resuming plays only the sources whose category is enabled, and the rest stay paused.
+    /// Resuming unpauses only the sources whose category is enabled, and the rest stay paused;
+    /// finished sounds do not play again.
     /// </summary>
     private static void PauseSources(List<AudioSource> sources, bool pause, bool enabled)
     {
@@ -320,7 +322,7 @@ public static class AudioController
             }
             else if (enabled == true)
             {
-                stream.Play();
+                stream.UnPause();
             }
         }
     }
@@ -449,24 +451,24 @@ public static class AudioController
     }
 
     /// <summary>
-    /// Returns "+" when the game sounds source is idle.
+    /// Returns "+" when the game sounds source is idle or not made yet.
     /// </summary>
     public static String GetPlayingClipName()
     {
         String fefe = "+";
-        if (GameSoundsSource.isPlaying == true)
+        if (GameSoundsSource != null && GameSoundsSource.isPlaying == true)
             return GameSoundsSource.clip.name;
         return fefe;
     }
 
     public static bool isGameSoundsSourcePlaying()
     {
-        return GameSoundsSource.isPlaying;
+        return GameSoundsSource != null && GameSoundsSource.isPlaying;
     }
 
     public static bool isGameTaskSoundsPlaying()
     {
-        return GameTascksSource.isPlaying;
+        return GameTascksSource != null && GameTascksSource.isPlaying;
     }
 
     private static void AddStream(AudioSource stream)
@@ -517,8 +519,8 @@ public static class AudioController
     }
 
     /// <summary>
-    /// Uses the word settings, but is registered in the sounds list, so EnableSounds and
-    /// SetSoundsVolume act on it later.
+    /// Uses the word settings and is registered in the words list, so EnableWords,
+    /// SetWordsVolume and PauseWords act on it later.
     /// </summary>
     public static void PlayWords(AudioSource word_source, AudioClip clip = null, bool loop = false)
     {
@@ -530,7 +532,8 @@ public static class AudioController
         word_source.volume = GameSettings.GetWordsVol();
         word_source.loop = loop;
         word_source.Play();
-        AddStream(word_source);
+        if (!words.Contains(word_source))
+            words.Add(word_source);
     }
 
     public static void PauseMusic(AudioSource music)

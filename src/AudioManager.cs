@@ -16,7 +16,7 @@ public class AudioManager : MonoBehaviour {
 
     public string[] Phrases;
     public string[] Tascks;
-    public string[] GoodWords = new string[] { "Wonderfull", " GreatJob","Awesome" };
+    public string[] GoodWords = new string[] { "Wonderfull", "GreatJob","Awesome" };
     #endregion
     #region hide Variables
     public string TargetName;
@@ -64,10 +64,11 @@ public class AudioManager : MonoBehaviour {
             // A name request made while the same name is playing is dropped rather than queued.
             if(!AudioController.GetPlayingClipName().Equals(TargetName))
                 NeedToPlay = true;
-            // The try-again phrase is cut off so the name is heard at once.
+            // The try-again phrase is cut off so the name is heard at once, and not again later.
             if(AudioController.GetPlayingClipName().Equals("IncorectTryAgain"))
             {
                 print("Interupt Incorect");
+                NeedToPlay = false;
                 AudioController.PlayWords(TargetName, true);
             }
         }
@@ -134,8 +135,8 @@ public class AudioManager : MonoBehaviour {
     /// </summary>
     void PlayTargetSound(string  name,ItemScr Scr=null) {
         PlayRightName();
-        // Praise comes along with the name only when counter is a multiple of 3.
-        if (counter % 3 == 0) {
+        // counter counts the calls: praise comes with the first name and every third one after it.
+        if (counter++ % 3 == 0) {
             PlayGoodSound();
         }
     } 

@@ -17,7 +17,7 @@ public class Boss : MonoBehaviour {
 		try {
 			// Searches inactive children too, since the obstacle stays hidden until ShowTime.
 			obstacle = GetComponentInChildren<Obsticle> (true).gameObject;
-		} catch (MissingReferenceException) {
+		} catch (System.NullReferenceException) {
 			Debug.Log ("No obstacle in children");
 		}
 		BossAnim = gameObject.GetComponent<Animator>();

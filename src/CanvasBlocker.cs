@@ -10,7 +10,7 @@ public class CanvasBlocker : MonoBehaviour {
     public static event ActionCallback OnClick;
 
     /// <summary>
-    /// Both enable and disable report a locked state to the listeners.
+    /// Enable reports a locked state to the listeners, and disable an unlocked one.
     /// </summary>
     private void OnEnable()
     {
@@ -21,7 +21,7 @@ public class CanvasBlocker : MonoBehaviour {
     private void OnDisable()
     {
         if (OnCanvasLocked != null)
-            OnCanvasLocked(true);
+            OnCanvasLocked(false);
     }
 
     /// <summary>

@@ -59,11 +59,11 @@ public class GoToGameScript : MonoBehaviour
 
     /// <summary>
     /// Returns true when Escape was used to close the menu, false so the caller can handle it
-    /// itself.
+    /// itself. sliderShown is false while the menu is open.
     /// </summary>
     public bool OnEsc()
     {
-        if (sliderShown)
+        if (!sliderShown)
         {
             ShowMenu();
             return true;

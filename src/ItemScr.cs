@@ -93,7 +93,6 @@ public class ItemScr : MonoBehaviour {
 
     public void Winner(float time) {
         winner = true;
-        time = 0.5f;
         // Rises 2 units while spinning one full turn. The scale bounces to 2 in half the move
         // time.
         transform.DOLocalMoveY(transform.localPosition.y + 2,time).OnStart(() => {

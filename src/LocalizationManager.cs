@@ -41,9 +41,8 @@ public class LocalizationManager : MonoBehaviour {
 
             }
 
-            // The entry is stored under the key as read, without trimming. A duplicate key makes
-            // Add throw.
-            languages.Add(data[i][KEY].ToString(), item);
+            // The entry is stored under the trimmed key. A duplicate key makes Add throw.
+            languages.Add(key, item);
         }
 
         is_ready = true;

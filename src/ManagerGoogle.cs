@@ -25,11 +25,15 @@ public class ManagerGoogle : MonoBehaviour
 
 	void Awake()
 	{
-		// The first instance survives scene loads. Duplicates are not destroyed.
+		// The first instance survives scene loads. Duplicates are destroyed.
 		if(Instance == null)
 		{
 			Instance = this;
 			GameObject.DontDestroyOnLoad(this);
+		}
+		else
+		{
+			Destroy(gameObject);
 		}
 	}
 

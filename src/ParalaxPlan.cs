@@ -69,7 +69,7 @@ public class ParalaxPlan : MonoBehaviour {
     {
         tmpV3 = BackgroundGroup.position;
         if (shift.x > 0)
-            tmpV3.x -= shift.x * secondPlanParalax + Offset.x;
+            tmpV3.x -= shift.x * secondPlanParalax;
         tmpV3.y = CamPos.y + Offset.y + (1f - secondPlanParalax / max_paralax) * (1f - shift.y) * y_max_shift;
         BackgroundGroup.position = tmpV3;
         RepositionBackground(CamPos.x);

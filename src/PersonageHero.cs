@@ -84,11 +84,10 @@ public class PersonageHero : MonoBehaviour {
 						FarHit (Obst);
 						Check4ObjectsAhead ();
 					}
-				} else {
-					FarHit (Obst);
+				} else if (FarHit (Obst)) {
 					Obst.FarHitActionPrepare ();
-					// The far-hit obstacle reacts only after FarHitDuration, giving the shot time
-					// to travel.
+					// The far-hit obstacle reacts only when the shot fires, and after
+					// FarHitDuration, giving the shot time to travel.
 					DOVirtual.DelayedCall (FarHitDuration, delegate {
 						Obst.FarHitAction ();
 						Check4ObjectsAhead ();
@@ -101,7 +100,8 @@ public class PersonageHero : MonoBehaviour {
 	}
 
 	public void ShowUp(){
-		Empty = new GameObject ("TouchTarget");
+		if (Empty == null)
+			Empty = new GameObject ("TouchTarget");
 		// initialized turns true only after the 2 s slide to x = -6, so far shots do nothing
 		// before then.
 		transform.DOLocalMoveX (-6, 2).OnComplete (delegate {
@@ -260,7 +260,7 @@ public class PersonageHero : MonoBehaviour {
 		}
 	}
 
-	void FarHit(Obsticle obj){
+	bool FarHit(Obsticle obj){
 		float AnimDuration = 0;
 		if (Empty == null)
 			Empty = new GameObject ("Target Touch FarHit");
@@ -295,9 +295,11 @@ public class PersonageHero : MonoBehaviour {
 						break;
 					}
 					HeroParticleWeapons.Activate (target, AnimDuration);
+					return true;
 				}
 			}
 		}
+		return false;
 	}
 
 	/// <summary>

@@ -121,7 +121,7 @@ public class PlaygroundController : MonoBehaviour {
 				GameObject WinHero = GD.Instance.GetWinHero (Type);
 				WinHero.transform.position = Vector3.left * 5;
 			} else {
-				GD.Powers Type = GD.Powers.super;
+				GD.Powers Type = GD.Powers.iron;
 				GameObject WinHero = GD.Instance.GetWinHero (Type);
 				WinHero.transform.position = Vector3.left * 5;
 			}
@@ -149,10 +149,11 @@ public class PlaygroundController : MonoBehaviour {
 
     void DelayedVictory()
     {
-        // WinLevel runs 4 s after the call, and nothing cancels it.
+        // WinLevel runs 4 s after the call, unless the scene was left meanwhile.
         DOVirtual.DelayedCall(4, delegate
         {
-            WinLevel();
+            if (this != null)
+                WinLevel();
         });
     }
 }

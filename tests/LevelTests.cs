@@ -140,7 +140,11 @@ namespace Tests
 		{
 			Play.Clip("bt_2", 0.1f);
 			PersonageHero hero = Start("PlayGround_Water", 1);
-			Play.Do("wait 2.5");
+			// Before the hero has arrived no shot fires, and the valve is left as it is.
+			Play.Do("wait 1");
+			Play.Tap(Nearest("Kran(Clone)").transform.Find("KranValve").position);
+			Play.Do("wait 1.5");
+			Assert.Equal("0", Play.Score);
 			GameObject kran = Nearest("Kran(Clone)");
 			Transform valve = kran.transform.Find("KranValve");
 			ParticleSystem water = kran.transform.Find("KranWater").GetComponent<ParticleSystem>();

@@ -69,16 +69,22 @@ namespace Tests
 		public void SettingsPanelOpensAndABlockerClickClosesIt()
 		{
 			Play.Start();
+			bool? locked = null;
+			CanvasBlocker.Callback told = l => locked = l;
+			CanvasBlocker.OnCanvasLocked += told;
 			Transform panel = Play.Find("SettingsPanel").transform;
 			Assert.Equal(Vector3.zero, panel.localScale);
 			Play.Click("Settings");
 			Play.Do("wait 0.3");
 			Assert.Equal(Vector3.one, panel.localScale);
 			Assert.True(Play.Find("Blocker").activeSelf);
+			Assert.True(locked);
 			Play.Click("Blocker");
 			Play.Do("wait 0.3");
+			CanvasBlocker.OnCanvasLocked -= told;
 			Assert.Equal(Vector3.zero, panel.localScale);
 			Assert.False(Play.Find("Blocker").activeSelf);
+			Assert.False(locked);
 		}
 
 		[Fact]

@@ -20,6 +20,11 @@ namespace Tests
 			Assert.True(ManagerGoogle.Instance.ShowFullscreenBanner());
 			Assert.True(Play.Printed("[ads] interstitial"));
 			Assert.False(ManagerGoogle.Instance.ShowFullscreenBanner());
+			// Back in the intro, its new manager goes and the first one stays.
+			ManagerGoogle first = ManagerGoogle.Instance;
+			Play.Do("scene PlayGround_Water", "scene Intro");
+			Assert.Same(first, Object.FindObjectOfType<ManagerGoogle>());
+			Assert.Single(Object.FindObjectsOfType<ManagerGoogle>());
 		}
 
 		[Fact]

@@ -214,17 +214,36 @@ namespace UnityEngine
 		public float volume = 1;
 		[NonSerialized] bool playing;
 		[NonSerialized] float started;
+		// Seconds played when paused; -1 when not paused.
+		[NonSerialized] float pausedAt = -1;
 
 		public bool isPlaying => playing && clip != null && (loop || Time.unscaledTime - started < clip.length);
 
 		public void Play()
 		{
 			playing = true;
+			pausedAt = -1;
 			started = Time.unscaledTime;
 			if (clip != null && !mute) Engine.Print("[audio] " + clip.name);
 		}
-		public void Stop() => playing = false;
-		public void Pause() => playing = false;
+		public void Stop()
+		{
+			playing = false;
+			pausedAt = -1;
+		}
+		public void Pause()
+		{
+			if (isPlaying) pausedAt = Time.unscaledTime - started;
+			playing = false;
+		}
+		/// <summary>Resumes a paused clip where it stopped; a stopped or finished one stays silent.</summary>
+		public void UnPause()
+		{
+			if (pausedAt < 0) return;
+			playing = true;
+			started = Time.unscaledTime - pausedAt;
+			pausedAt = -1;
+		}
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1)
 		{
