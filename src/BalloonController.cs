@@ -62,8 +62,8 @@ public class BalloonController : MonoBehaviour
     {
         // A win spawns 40 rounds of balloons; each round is capped by the free balloons in the
         // pool.
-        int level = 40; // количество шаров
-        for (int i = 0; i < level; i++)
+        int rounds = 40; // количество шаров
+        for (int i = 0; i < rounds; i++)
         {
             ShowBallon(true);
         }

@@ -53,9 +53,9 @@ public class CloudsControler : MonoBehaviour {
             pos = obj.transform.position;
         }
         pos.z = transform.position.z;
-        GameObject _aux = Instantiate(obj, pos, Quaternion.identity) as GameObject;
-        _aux.transform.parent = ParentObj;
-        return _aux;
+        GameObject cloud = Instantiate(obj, pos, Quaternion.identity) as GameObject;
+        cloud.transform.parent = ParentObj;
+        return cloud;
     }
 
     void Awake()

@@ -174,9 +174,9 @@ public class IntroController : MonoBehaviour {
         // give 3 × 2.7 − 0.7 = 7.4 s, counted from this call.
         float fullTime = 0;
         for (int i = 0; i < Snds.Length; i++){
-            AudioClip asd = LanguageAudio.GetSoundByName(Snds[i]);
-            if (asd != null){
-                fullTime += asd.length + 0.7f;
+            AudioClip clip = LanguageAudio.GetSoundByName(Snds[i]);
+            if (clip != null){
+                fullTime += clip.length + 0.7f;
             }
         }
         fullTime -= 0.7f;

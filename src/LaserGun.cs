@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LaserGun : MonoBehaviour {
 
-    LineRenderer lineRenDerer;
+    LineRenderer lineRenderer;
     float counter;
     float dist;
 
@@ -14,9 +14,9 @@ public class LaserGun : MonoBehaviour {
 
     public void Activate(Transform _distanation){
         origin = transform;
-        lineRenDerer = GetComponent<LineRenderer>();
-        lineRenDerer.SetPosition(0,origin.position);
-        lineRenDerer.SetWidth(0.2f,0.35f);
+        lineRenderer = GetComponent<LineRenderer>();
+        lineRenderer.SetPosition(0,origin.position);
+        lineRenderer.SetWidth(0.2f,0.35f);
         distanation = _distanation;
         if (distanation.position.x < transform.position.x ){
             distanation = origin;
@@ -42,7 +42,7 @@ public class LaserGun : MonoBehaviour {
 
                     Vector3 pointAlongLine = x * Vector3.Normalize(pointB - pointA) + pointA;
 
-                    lineRenDerer.SetPosition(1,pointAlongLine);
+                    lineRenderer.SetPosition(1,pointAlongLine);
 
                 }
             }
@@ -50,7 +50,7 @@ public class LaserGun : MonoBehaviour {
                 // Collapses the beam onto the origin so the next Activate starts from zero length.
                 Activated = false;
                 gameObject.SetActive(false);
-                lineRenDerer.SetPosition(1,origin.position);
+                lineRenderer.SetPosition(1,origin.position);
             }
         }
     }

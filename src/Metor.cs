@@ -39,11 +39,11 @@ public class Metor : MonoBehaviour {
 		Vibration.Vibrate (30);
 		if (grounded) {
 			// With the controller's scales of 1 and 0.5, only big meteors leave craters.
-			bool Crater_ = (MaxScale >= 0.6f) ? true : false;
+			bool crater = MaxScale >= 0.6f;
 			if (Crash != null) {
-				Crash (transform, MaxScale,Crater_);
+				Crash (transform, MaxScale,crater);
 			}
-			if (Crater_) {
+			if (crater) {
 				AudioController.PlaySound ("mt_boom_big");
 			} else {
 				AudioController.PlaySound ("mt_boom_small");

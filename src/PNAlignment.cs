@@ -35,7 +35,7 @@ public class PNAlignment : MonoBehaviour {
 
     public void SetAlignment(GameObject self, vAlignment vAlignm, hAlignment hAlignm, float xOffs, float yOffs)
     {
-        float temp1 = ObtavelPushService.Instance.PushNewsScale;
+        float scale = ObtavelPushService.Instance.PushNewsScale;
         Vector3 pos = self.transform.position;
 
         // With none on an axis, that coordinate keeps the object's current position.
@@ -65,7 +65,7 @@ public class PNAlignment : MonoBehaviour {
         }
         // Offsets are multiplied by PushNewsScale; for example xOffs 2 at scale 0.5 moves 1 world
         // unit.
-        self.transform.position = pos + new Vector3(xOffs * temp1, yOffs * temp1, 0);
+        self.transform.position = pos + new Vector3(xOffs * scale, yOffs * scale, 0);
     }
 
     void OnEnable()

@@ -112,8 +112,8 @@ public class PlaygroundController : MonoBehaviour {
 
 		GameSettings.SetMusicVol (1f,0.5f);
 
-		GameObject w = GD.Instance.GetFamily (Utils.GetRandomEnum<GD.Animal> ());
-		w.transform.position = Vector3.right * 4;
+		GameObject Family = GD.Instance.GetFamily (Utils.GetRandomEnum<GD.Animal> ());
+		Family.transform.position = Vector3.right * 4;
 
 		object v = BufferManager.GetVar (BufferManager.Vars.PersonageType);
 			if (v != null) {

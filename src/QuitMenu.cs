@@ -78,10 +78,10 @@ public partial class QuitMenu : MonoBehaviour
 			seq.Join(QuitMenuPanel.DOLocalMove(MenuShift, AnimationDuration).SetUpdate(true));
 			seq.AppendCallback(() => BackPanel.gameObject.SetActive(false));
 		}
-		seq.AppendCallback(cw);
+		seq.AppendCallback(OnMenuMoveComplete);
 	}
 
-	void cw()
+	void OnMenuMoveComplete()
 	{
 		isMoving = false;
 	}
