@@ -53,7 +53,7 @@ public class CloudsControler : MonoBehaviour {
             pos = obj.transform.position;
         }
         pos.z = transform.position.z;
-        GameObject cloud = Instantiate(obj, pos, Quaternion.identity) as GameObject;
+        GameObject cloud = Instantiate(obj, pos, Quaternion.identity);
         cloud.transform.parent = ParentObj;
         return cloud;
     }

@@ -17,9 +17,7 @@ public class GoToSceneButton : MonoBehaviour
 			object threat = BufferManager.GetVar(BufferManager.Vars.ThreatType);
 			if(threat != null)
 			{
-				// The threat is stored boxed as an int, so it is unboxed to int before the enum
-				// cast.
-				GD.Threat t = (GD.Threat)((int)threat);
+				GD.Threat t = (GD.Threat)threat;
 				switch(t)
 				{
 				case GD.Threat.fire:

@@ -45,7 +45,7 @@ public class MetorController : MonoBehaviour {
 		PlaygroundController.BossTime -= Stop;
 	}
 	private void SpawnMeteor(){
-		GameObject SpawnedMetoer = Instantiate (MeteorPrefab) as GameObject;
+		GameObject SpawnedMetoer = Instantiate (MeteorPrefab);
 		Vector3 pos = MeteorSpawnPosition.position;
 		float Scale = 1;
 		Metor meteor = SpawnedMetoer.GetComponent<Metor> ();
@@ -83,7 +83,7 @@ public class MetorController : MonoBehaviour {
 			ExplodeIndex=0;		
 		}
 		if (crater) {
-			GameObject _crater= Instantiate (CraterPrefab) as GameObject;
+			GameObject _crater= Instantiate (CraterPrefab);
 			_crater.GetComponent<Krater> ().Appear (tra, GroundPos.position.y);	
 		}
 	}

@@ -24,7 +24,7 @@ public static class PNGetScreen
                 cam = Camera.allCameras[i];
             }
         }
-        return (Vector2)cam.WorldToScreenPoint(point);
+        return cam.WorldToScreenPoint(point);
     }
     public static float left {
         // Left and bottom read the bottom-left screen corner; right and top read the top-right

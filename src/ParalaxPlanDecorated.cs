@@ -156,7 +156,7 @@ public class ParalaxPlanDecorated : ParalaxPlan {
     {
         GameObject _dec;
         // Parented to the panel so that it moves along when the panel is recycled.
-        _dec = Instantiate(target, BacksT[background].position, Quaternion.identity) as GameObject;
+        _dec = Instantiate(target, BacksT[background].position, Quaternion.identity);
         _dec.transform.SetParent(BacksT[background]);
         pos.z = dec_z_offset;
         _dec.transform.localPosition = pos;

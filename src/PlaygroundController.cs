@@ -92,7 +92,7 @@ public class PlaygroundController : MonoBehaviour {
 		if (v == null) {
 			Hero = GD.Powers.iron;
 		} else
-			Hero = (GD.Powers)(int)v;
+			Hero = (GD.Powers)v;
 		CurrentHero = GD.Instance.GetHero (Hero);
 		// Spawns left of the screen. ShowUp then slides the hero in.
 		CurrentHero.transform.position = new Vector3 (PNGetScreen.left - 3.5f, -4.23f, 0);
@@ -117,7 +117,7 @@ public class PlaygroundController : MonoBehaviour {
 
 		object v = BufferManager.GetVar (BufferManager.Vars.PersonageType);
 			if (v != null) {
-				GD.Powers Type = (GD.Powers)(int)v;
+				GD.Powers Type = (GD.Powers)v;
 				GameObject WinHero = GD.Instance.GetWinHero (Type);
 				WinHero.transform.position = Vector3.left * 5;
 			} else {

@@ -298,7 +298,7 @@ public partial class WeatherController : MonoBehaviour
 			hour = System.DateTime.Now.Hour;
 
         if (minutes < 0)
-            minutes = (float)System.DateTime.Now.Minute / 60f;
+            minutes = System.DateTime.Now.Minute / 60f;
 
         WeatherConditionsData.SetTimePeriod(GetTimePeriod(hour, minutes));
         WeatherConditionsData.SetWeatherConditions(GetWeatherConditions(random_weather));
