@@ -455,10 +455,9 @@ public static class AudioController
     /// </summary>
     public static String GetPlayingClipName()
     {
-        String fefe = "+";
         if (GameSoundsSource != null && GameSoundsSource.isPlaying == true)
             return GameSoundsSource.clip.name;
-        return fefe;
+        return "+";
     }
 
     public static bool isGameSoundsSourcePlaying()

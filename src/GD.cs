@@ -103,11 +103,7 @@ public class GD : MonoBehaviour
 		{
 			if (AllPersonages[i].type == type)
 			{
-				GameObject GO;
-
-				GO = Instantiate(AllPersonages[i].Object);
-
-				return GO;
+				return Instantiate(AllPersonages[i].Object);
 			}
 		}
 
@@ -120,11 +116,7 @@ public class GD : MonoBehaviour
 		{
 			if (AllHeroes[i].type == type)
 			{
-				GameObject GO;
-
-				GO = Instantiate(AllHeroes[i].Object);
-
-				return GO;
+				return Instantiate(AllHeroes[i].Object);
 			}
 		}
 
@@ -137,11 +129,7 @@ public class GD : MonoBehaviour
 		{
 			if (AllUIHeroes[i].type == type)
 			{
-				GameObject GO;
-
-				GO = Instantiate(AllUIHeroes[i].Object);
-
-				return GO;
+				return Instantiate(AllUIHeroes[i].Object);
 			}
 		}
 

@@ -33,7 +33,6 @@ public class Obsticle : MonoBehaviour {
             case type.Boss:
             case type.WaterBoss:
                 CloseHit = true;
-                CloseHit = true;
                 break;
         }
         

@@ -93,10 +93,9 @@ public class ParalaxPlan : MonoBehaviour {
                 SpawnDecoration();
                 ActiveBackground = (ActiveBackground + 1) % BacksT.Length;
                }
-            float _d_select = Random.value;
             // Random.value lies in [0,1], so any backChangeInteval above 1 makes this true every
             // frame.
-            if (_d_select < backChangeInteval)
+            if (Random.value < backChangeInteval)
             {
                 SpriteChange();
             }

@@ -13,7 +13,7 @@ public class ParticleWeapon : MonoBehaviour {
     /// </summary>
     public void Activate(Transform _distanation, float delay)
     {
-        gameObject.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         target = _distanation;
         line = GetComponent<LineRenderer>();
         if (_distanation.position.x > gameObject.transform.position.x)
@@ -25,8 +25,7 @@ public class ParticleWeapon : MonoBehaviour {
                 float _dist = Vector3.Distance(transform.position, target.position);
                 // The line runs along local forward, matching LookAt in Update, which keeps
                 // forward aimed at the target.
-                Vector3 _v3 = Vector3.forward * _dist;
-                line.SetPosition(1, _v3);
+                line.SetPosition(1, Vector3.forward * _dist);
                 line.enabled = true;
             }
             // After delay the beam is switched off; the timer is not tied to this object.

@@ -188,8 +188,7 @@ public class PersonageHero : MonoBehaviour {
 	/// </summary>
 	public void Check4ObjectsAhead(){
 		if (!isWinner) {
-			bool iso = IsObsticleAhead ();
-			if (iso) {
+			if (IsObsticleAhead ()) {
 				isStanding = true;
 			} else {
 				isStanding = false;

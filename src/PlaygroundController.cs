@@ -106,8 +106,7 @@ public class PlaygroundController : MonoBehaviour {
 
         string SoundName = "hp - ";
 		// Picks 21 to 25; the upper bound is excluded.
-		int num = Random.Range (21, 26);
-		SoundName += num.ToString ();
+		SoundName += Random.Range (21, 26).ToString ();
 		AudioController.PlaySound(SoundName);
 
 		GameSettings.SetMusicVol (1f,0.5f);

@@ -171,7 +171,7 @@ public partial class WeatherController : MonoBehaviour
 			// every frame while the hour lasts.
 			if (_hour % WeatherChangePeriod == 0)
 			{
-				randomise = (randomised) ? false : true;
+				randomise = !randomised;
 				randomised = true;
 			}
             else
