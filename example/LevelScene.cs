@@ -225,7 +225,7 @@ namespace Example
 			ParticleSystem close = Build.Particles("CloseShotParticles", h.transform, 0.5f, false, 1, 1.5f);
 			Build.Add<PersonageHero>(h, p =>
 			{
-				p.LayerMask = -5;
+				p.LayerMask = Physics2D.DefaultRaycastLayers;
 				p.FarHitDuration = 0.5f;
 				p.Type = Enum.Parse<PersonageHero.HeroType>(power.ToString());
 				p.HeroParticleWeapons = pw;

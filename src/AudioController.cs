@@ -151,7 +151,7 @@ public static class AudioController
             if (snd_name[i].StartsWith(PAUSE, StringComparison.Ordinal))
             {
                 float increment = 0;
-                float.TryParse(snd_name[i].Substring(2), out increment);
+                float.TryParse(snd_name[i].Substring(PAUSE.Length), out increment);
                 delay += increment;
             }
             else

@@ -10,7 +10,7 @@ public class ItemScr : MonoBehaviour {
 
     private SpriteRenderer Rend;
     public bool winner;
-    public LayerMask LayerMask = -5;
+    public LayerMask LayerMask = Physics.DefaultRaycastLayers;
     public GameObject  Finger;
     public string Name = "777";
     private bool isFingerShown;

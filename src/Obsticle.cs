@@ -8,7 +8,7 @@ using System;
 public class Obsticle : MonoBehaviour {
     public enum type{ Meteor,Krater,Kran,Luk, Spider, Boss, WaterBoss}
     public type Type;
-    public LayerMask LayerMask = -5;
+    public LayerMask LayerMask = Physics2D.DefaultRaycastLayers;
     public delegate void Callback(Vector3 position);
     public delegate void Callback1();
     public static Callback1 ActCloseHit;

@@ -36,9 +36,9 @@ public class PersonageHero : MonoBehaviour {
 	}
 	Animator HeroAnim;
 	/// <summary>
-	/// -5 is ~4, so every layer except layer 2.
+	/// Every layer except layer 2, Ignore Raycast.
 	/// </summary>
-	public LayerMask LayerMask = -5;
+	public LayerMask LayerMask = Physics2D.DefaultRaycastLayers;
 	public LaserGun Laser;
 	public ParticleWeapon HeroParticleWeapons;
 	public float FarHitDuration = 0.5f;
