@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ScoreEfect : MonoBehaviour {
 
-    public ScoreEfect()
-    {
-    }
-
     void OnEnable()
     {
         UIController.ScoreUP += JUMP;
